@@ -52,7 +52,7 @@ public class ButtonSelect : MonoBehaviour {
 		if (ranking != -1) {
 			string[] arr = new string[4] {"s", "a", "b", "f"};
 			string key = "f";
-			if (PlayerInfo.PhatHien < arr.Length) {
+			if (ranking < arr.Length) {
 				key = arr[ranking];
 			}
 			this.ranking.sprite = Resources.Load<Sprite> ("Image/scene/" + key);
