@@ -17,9 +17,9 @@ public class PlayerTrigger : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Removes one destroyed enemy per frame; they count as null because Unity overloads
-		// equality.
-		listEnemys.Remove (null);
+		// Removes the destroyed enemies: they equal null through Unity's overloaded ==, which
+		// List.Remove (null) does not use.
+		listEnemys.RemoveAll (e => e == null);
 		transform.position = playerTF.position;
 		transform.localScale = playerTF.localScale;
 	}
