@@ -95,6 +95,7 @@ public class Jobs : Play
 		Assert.Equal("run", Trigger("Player"));
 		Do("click Control RightClicked true", "press Jump", "wait 0.05");
 		Assert.Equal(PlayerStage.Jump, Get<Player>("Player").stage);
+		Assert.Equal(8, Get<Rigidbody2D>("Player").velocity.y);
 		Hang();
 		Assert.Equal(PlayerStage.Climb, Get<Player>("Player").stage);
 		Do("press Down", "wait 0.05", "leave Player Platform", "wait 2");

@@ -13,7 +13,7 @@ namespace UnityEngine
 		public static Action<string> Log = Console.WriteLine;
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		public static int ScreenWidth = 1920, ScreenHeight = 1080;
-		public static string PackageId = "com.example.game";
+		public static string PackageId;
 		public static bool Quitted;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -47,8 +47,13 @@ namespace UnityEngine
 		public static void RegisterPrefab(string path, GameObject prefab)
 		{
 			prefabs[path] = prefab;
-			objects.Remove(prefab);
-			foreach (Transform child in prefab.transform) objects.Remove(child.gameObject);
+			Unlist(prefab);
+		}
+
+		static void Unlist(GameObject gameObject)
+		{
+			objects.Remove(gameObject);
+			foreach (Transform child in gameObject.transform) Unlist(child.gameObject);
 		}
 
 		public static void Press(string buttonOrKey)
@@ -72,15 +77,21 @@ namespace UnityEngine
 			later.Add(action);
 		}
 
+		/// <summary>As in Unity, a scene that is not in the build is not loaded, and the current one stays.</summary>
 		internal static void Load(string name)
 		{
+			if (!scenes.TryGetValue(name, out var build))
+			{
+				Log("scene " + name + " couldn't be loaded: it is not in the build");
+				return;
+			}
 			Log("scene " + name);
 			foreach (var gameObject in objects.ToList()) Kill(gameObject);
 			contacts.Clear();
 			coroutines.Clear();
 			doomed.Clear();
 			later.Clear();
-			scenes[name]();
+			build();
 		}
 
 		public static void Frame(float seconds)
