@@ -270,6 +270,7 @@ public class Jobs : Play
 		example.StandardInput.Close();
 		var calls = example.StandardOutput.ReadToEnd().Split('\n').Where(l => l.StartsWith("ios ")).ToArray();
 		example.WaitForExit();
+		Directory.Delete(folder, true);
 		Assert.Equal(new[] { "ios IOSShowRateAlert", "ios IOSShowCBAds", "ios IOSOpenRate" }, calls);
 	}
 }

@@ -197,7 +197,7 @@ namespace UnityEngine
 
 		static void Call(MonoBehaviour behaviour, string name)
 		{
-			if (behaviour.Runs) Invoke(behaviour, behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes), null);
+			Invoke(behaviour, behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes), null);
 		}
 
 		/// <summary>Calls the method on each script of the object that has one; false when none has.</summary>

@@ -112,8 +112,7 @@ namespace UnityEngine
 			var found = GetComponent<T>();
 			foreach (var child in transform.children)
 			{
-				if (found != null) break;
-				found = child.gameObject.GetComponentInChildren<T>();
+				if (found == null) found = child.gameObject.GetComponentInChildren<T>();
 			}
 			return found;
 		}
