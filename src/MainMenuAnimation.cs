@@ -11,6 +11,7 @@ public class MainMenuAnimation : MonoBehaviour {
 
 	private bool playerMoveDone;
 	private bool enemyMove;
+	private Transform enemyArrived;
 
 
 	// Use this for initialization
@@ -39,9 +40,14 @@ public class MainMenuAnimation : MonoBehaviour {
 			enemyAttackPos.x = 1;
 			Vector3 newPos = Vector3.MoveTowards(enemyAttack.position, enemyAttackPos, 2*Time.deltaTime);
 			enemyAttack.position = newPos;
-			// When an enemy arrives, a new clone is spawned; the one that arrived stays put.
+			// When an enemy arrives, a new clone is spawned; the one that arrived stays put until the
+			// next one arrives.
 			if (newPos == enemyAttackPos) {
 				playerMoveDone = true;
+				if (enemyArrived != null) {
+					Destroy (enemyArrived.gameObject);
+				}
+				enemyArrived = enemyAttack;
 				enemyAttack.GetComponent<Animator>().SetTrigger("ide");
 				addNewEnemyAttack();
 			}
