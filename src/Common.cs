@@ -98,7 +98,6 @@ public static class Common {
 
   public static void OpenRate()
   {
-    // Every non-Android platform takes the iOS native path, including the editor.
     if (Application.platform == RuntimePlatform.Android) 
     {
       using (AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer")) 
@@ -115,7 +114,7 @@ public static class Common {
       }
     }
     // ios
-    else
+    else if (Application.platform == RuntimePlatform.IPhonePlayer)
     {
       Common.IOSOpenRate();
     }
