@@ -19,7 +19,7 @@ public class Rules : Play
 		Assert.Equal("f_color", Get<Image>("ImageRanking").sprite.name);
 		Assert.Equal(1, GameData.GetRanking(1));
 		Do("click PauseBanner ButtonBackClicked", "wait 0.05");
-		Assert.Equal("a", Host.Objects.First(g => g.name == "Ranking").GetComponent<Image>().sprite.name);
+		Assert.Equal("a", Get<Image>("Ranking").sprite.name);
 	}
 
 	[Fact]
