@@ -14,7 +14,7 @@ internal struct AnimatorDefine
 
 /// <summary>
 /// Holds the on-screen direction and action buttons; the direction is static, so it is shared by
-/// every instance and read through Control.Directory.
+/// every instance and read through Control.Direction.
 /// </summary>
 public class Control : MonoBehaviour
 {
@@ -36,11 +36,11 @@ public class Control : MonoBehaviour
 	public delegate void ActionDelegate(ActionType action);
 	private ActionDelegate _action = null;
 
-	private static PDirectory _directory;
+	private static PDirectory _direction;
 
 	private void Start ()
 	{
-		_directory = PDirectory.None;
+		_direction = PDirectory.None;
 	}
 
 	private void Update ()
@@ -51,14 +51,14 @@ public class Control : MonoBehaviour
 	public void LeftClicked(bool release)
 	{
 		// Release always resets to None, even if the other button is still held.
-		if (!release) _directory = PDirectory.Left;
-		else _directory = PDirectory.None;
+		if (!release) _direction = PDirectory.Left;
+		else _direction = PDirectory.None;
 	}
 
 	public void RightClicked(bool release)
 	{
-		if (!release) _directory = PDirectory.Right;
-		else _directory = PDirectory.None;
+		if (!release) _direction = PDirectory.Right;
+		else _direction = PDirectory.None;
 	}
 
 	public ActionDelegate Action {
@@ -78,9 +78,9 @@ public class Control : MonoBehaviour
 		}
 	}
 
-	public static PDirectory Directory {
+	public static PDirectory Direction {
 		get {
-			return _directory;
+			return _direction;
 		}
 	}
 

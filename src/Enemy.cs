@@ -143,8 +143,8 @@ public class Enemy : MonoBehaviour
 
 	void OnCollisionEnter2D(Collision2D coll)
 	{
-		string name = coll.gameObject.tag;
-		if(name=="Ground" || name=="Climb")
+		string tag = coll.gameObject.tag;
+		if(tag=="Ground" || tag=="Climb")
 		{
 			listGround.Add(coll.gameObject);
 		}
@@ -152,8 +152,8 @@ public class Enemy : MonoBehaviour
 
 	void OnCollisionExit2D(Collision2D coll)
 	{
-		string name = coll.gameObject.tag;
-		if(name=="Ground" || name=="Climb")
+		string tag = coll.gameObject.tag;
+		if(tag=="Ground" || tag=="Climb")
 		{
 			listGround.Remove(coll.gameObject);
 		}
@@ -161,8 +161,8 @@ public class Enemy : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D coll)
 	{
-		string name = coll.gameObject.tag;
-		if(name=="Reverse")
+		string tag = coll.gameObject.tag;
+		if(tag=="Reverse")
 		{
 			moveLeft = !moveLeft;
 		}
@@ -170,11 +170,11 @@ public class Enemy : MonoBehaviour
 
 	void OnTriggerStay2D(Collider2D coll)
 	{
-		string name = coll.gameObject.tag;
+		string tag = coll.gameObject.tag;
 		// Positive when the player is on the side the enemy faces; behind the enemy it does not
 		// attack.
 		float check = transform.localScale.x * (playerTF.position.x - transform.position.x);
-		if(name=="Player" && !PlayerInfo.IsDie && (check>=0) && !isDie)
+		if(tag=="Player" && !PlayerInfo.IsDie && (check>=0) && !isDie)
 		{
 			PlayAnimation(EnemyAnimation.Hit);
 			isAttack = true;

@@ -15,7 +15,7 @@ public class MainMenu : MonoBehaviour {
 	/// <summary>
 	/// -1 means the timer is idle; 0 or more counts seconds since ShowComingSoon.
 	/// </summary>
-	float timeCountCommingSoon;
+	float timeCountComingSoon;
 
 
 	// Use this for initialization
@@ -37,10 +37,10 @@ public class MainMenu : MonoBehaviour {
 		if ( Input.GetKey(KeyCode.Escape) ) {
 			Application.Quit();
 		}
-		if (timeCountCommingSoon != -1) {
-			timeCountCommingSoon += Time.deltaTime;
-			if (timeCountCommingSoon > 3) {
-				timeCountCommingSoon = -1;
+		if (timeCountComingSoon != -1) {
+			timeCountComingSoon += Time.deltaTime;
+			if (timeCountComingSoon > 3) {
+				timeCountComingSoon = -1;
 				textComingSoon.SetActive(false);
 			}
 		}
@@ -126,6 +126,6 @@ public class MainMenu : MonoBehaviour {
 	public void ShowComingSoon()
 	{
 		textComingSoon.SetActive (true);
-		timeCountCommingSoon = 0;
+		timeCountComingSoon = 0;
 	}
 }

@@ -52,10 +52,10 @@ public class Player : MonoBehaviour {
 	/// <summary>
 	/// Set in Start with no check, so the most recently started Player is the one Instance returns.
 	/// </summary>
-	static private Player _sharePLayer = null;
+	static private Player _sharedPlayer = null;
 	// Use this for initialization
 	void Start () {
-		_sharePLayer = this;
+		_sharedPlayer = this;
 		playerTriggerSC = GameObject.Find ("PlayerTrigger").GetComponent<PlayerTrigger> ();
 		stage = PlayerStage.Ground;
 		_animator = GetComponent<Animator> ();
@@ -77,9 +77,9 @@ public class Player : MonoBehaviour {
 		// On Android and iOS the on-screen direction overrides the axis completely, and no
 		// direction pins x to 0.
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer) {
-			if (Control.Directory == Control.PDirectory.Left) {
+			if (Control.Direction == Control.PDirectory.Left) {
 				x = -1;
-			} else if (Control.Directory == Control.PDirectory.Right) {
+			} else if (Control.Direction == Control.PDirectory.Right) {
 				x = 1;
 			} else {
 				x = 0;
@@ -182,7 +182,7 @@ public class Player : MonoBehaviour {
 
 
 	/// <summary>
-	/// Mirrors the button part of Update for the on-screen Control; x comes from Control.Directory
+	/// Mirrors the button part of Update for the on-screen Control; x comes from Control.Direction
 	/// only.
 	/// </summary>
 	private	void Action(Control.ActionType type)
@@ -191,9 +191,9 @@ public class Player : MonoBehaviour {
 			return;
 		}
 		float x = 0;
-		if (Control.Directory == Control.PDirectory.Left) {
+		if (Control.Direction == Control.PDirectory.Left) {
 			x = -1;
-		} else if (Control.Directory == Control.PDirectory.Right) {
+		} else if (Control.Direction == Control.PDirectory.Right) {
 			x = 1;
 		} else {
 			x = 0;
@@ -490,7 +490,7 @@ public class Player : MonoBehaviour {
 	{
 		get
 		{
-			return _sharePLayer;
+			return _sharedPlayer;
 		}
 	}
 
