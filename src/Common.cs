@@ -127,8 +127,7 @@ public static class Common {
       float y = Camera.main.orthographicSize;
       // Half-extents in world units; at orthographic size 5 on a 1920x1080 screen this gives
       // (8.89, 5).
-      Vector2 size = new Vector2(Screen.width * y / Screen.height, y);
-      return size;
+      return new Vector2(Screen.width * y / Screen.height, y);
     }
   }
 

@@ -122,8 +122,7 @@ public class Enemy : MonoBehaviour
 
 		// showeffect
 		GameObject hitEffect = Instantiate(Resources.Load("Prefab/HitEffect") as GameObject);
-		var position = transform.position;
-		hitEffect.transform.position = position;
+		hitEffect.transform.position = transform.position;
 		// attach
 		var aniControl = hitEffect.GetComponent< AnimationControl >();
 		// The effect destroys itself on the first stage event its animation reports.
@@ -251,8 +250,7 @@ public class Enemy : MonoBehaviour
 			return;
 		}
 
-		var listen = AnimatorDefineWithType(animation);
-		_animator.SetTrigger(listen.parameter);
+		_animator.SetTrigger(AnimatorDefineWithType(animation).parameter);
 	}
 
 	private static AnimatorDefine AnimatorDefineWithType(EnemyAnimation type)
@@ -282,10 +280,7 @@ public class Enemy : MonoBehaviour
 
 	private bool IsAnimatorStage(EnemyAnimation type)
 	{
-		var animtaor = AnimatorDefineWithType (type);
-		var name = animtaor.name;
-
-		if (IsAnimatorStage (name)) {
+		if (IsAnimatorStage (AnimatorDefineWithType (type).name)) {
 			return true;
 		}
 

@@ -16,10 +16,9 @@ public class EnemyCheck : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D coll)
 	{
-		var check = coll.gameObject.name;
 		// Matches on the object name, not a tag, so the player's trigger child must be named
 		// exactly this.
-		if(check == "PlayerTrigger")
+		if(coll.gameObject.name == "PlayerTrigger")
 		{
 			if(_phatHien!=null)
 			{

@@ -113,7 +113,7 @@ public class MainMenu : MonoBehaviour {
 	void addSelectButton(Vector3 pos, int level)
 	{
 		GameObject obj = Resources.Load<GameObject>("Prefab/ButtonSelect");
-		GameObject g = Instantiate(obj) as GameObject;
+		GameObject g = Instantiate(obj);
 		g.transform.SetParent(panelSelect);
 		// SetParent keeps world scale, so the local scale is reset to 1 under the canvas.
 		g.transform.localScale = new Vector3(1, 1, 1);

@@ -350,12 +350,9 @@ public class Player : MonoBehaviour {
 	/// </summary>
 	public void AttackEnemy()
 	{
-		List<GameObject> attackEnmies = playerTriggerSC.ListEnemys;
-
-		foreach(GameObject e in attackEnmies)
+		foreach(GameObject e in playerTriggerSC.ListEnemys)
 		{
-			Enemy en = e.GetComponent<Enemy>();
-			en.Die();
+			e.GetComponent<Enemy>().Die();
 		}
 	}
 
@@ -458,8 +455,7 @@ public class Player : MonoBehaviour {
 		// sideways and 4 up.
 		Die ();
 		
-		Vector2 direc = new Vector2 (pos.x<transform.position.x?4:-4, 4);
-		rigid2D.velocity = direc;
+		rigid2D.velocity = new Vector2 (pos.x<transform.position.x?4:-4, 4);
 	}
 
 	public void PlaySound(string name)
