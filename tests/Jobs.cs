@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of ../shared/jobs.md, played as a player would.</summary>
+/// <summary>One test for each thing the game offers, played as a player would.</summary>
 public class Jobs : Play
 {
 	[Fact]
