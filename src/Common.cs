@@ -149,7 +149,7 @@ public static class Common {
 
   /// <summary>
   /// Counts calls per key and shows an ad on every multiple of number. The counter starts at
-  /// number, so with number 3 the first call stores 4 and the ad shows on the 2nd, 5th, 8th call.
+  /// number, so with number 3 the first call stores 4 and the ad shows on the 3rd, 6th, 9th call.
   /// </summary>
   public static void ShowCBAds(string name, int number)
   {
